@@ -343,7 +343,7 @@ public class GameWonExecutions : MonoBehaviour
 		}
 	}
 
-	private void DisplayAdsIfProperAndJumpToProperScene()
+	public void DisplayAdsIfProperAndJumpToProperScene()
 	{
 		CustomAdsManager.Instance.ShowInterstitial();
 		GameManager.Instance.isCountingTime = false;

@@ -228,8 +228,8 @@ public class LevelSelectUIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs every frame until lives count as full. Once isLivesFull is set, nothing here clears it,
-    /// so the life and gem texts stop refreshing for the rest of this screen.
+    /// Runs every frame. The life timer runs until lives count as full; once isLivesFull is set,
+    /// nothing here clears it. The life and gem texts refresh every frame.
     /// </summary>
     public void SetUIElements()
     {
@@ -249,9 +249,9 @@ public class LevelSelectUIManager : MonoBehaviour
                 purchaseLifeButton.SetActive(true);
                 UpdateTime();
             }
-
-            UpdateUIElements();
         }
+
+        UpdateUIElements();
     }
 
     public void UpdateUIElements()
@@ -411,13 +411,9 @@ public class LevelSelectUIManager : MonoBehaviour
 
                 animatePanelCoroutine = StartCoroutine(AnimatePanel(purchaseLifePanel));
                 break;
-            // When the video is not ready the watch button is hidden, but nothing here shows it
-            // again on a later visit.
+            // The watch button shows only while a rewarded video is ready.
             case LevelSelectorUIPanels.DOUBLEYOURGIFT:
-                if (!IsUnityAdsVideoReady())
-                {
-                    watchAdButton.SetActive(false);
-                }
+                watchAdButton.SetActive(IsUnityAdsVideoReady());
                 DeclareGiftCircleImage();
                 marketPanel.SetActive(false);
                 purchaseGemPanel.SetActive(false);

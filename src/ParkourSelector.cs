@@ -63,7 +63,8 @@ public class ParkourSelector : MonoBehaviour {
 
 	public void PlayButtonPressed(Button button){
 		// The button's GameObject name is used as the scene name, so each bonus button must be
-		// named exactly after a scene in the build.
+		// named exactly after a scene in the build. Bonus stages are played as endless levels.
+		GameManager.Instance.isEndlessLevel = true;
 		SceneManager.LoadScene(button.gameObject.name);
 	}
 

@@ -71,7 +71,10 @@ public class SelectLevelManager : MonoBehaviour {
 		}
 		else{
 			ScrollCamera(0);
+			isAvatarAnimating = false;
 		}
+		// With no walk to run, scrolling is allowed at once.
+		isAvatarAnimating = false;
 	}
 
 	void Update () {
