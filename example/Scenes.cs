@@ -63,8 +63,9 @@ public static class Scenes
             single.levelText = Add<TextMesh>("LevelText", level);
         }
 
-        manager.playerAvatar = Art("PlayerAvatar", null, Sprite.Create("Avatar", 0.6f, 0.6f));
-        manager.playerAvatar.AddComponent<PlayerAvatarAnimator>();
+        // The avatar's image bobs inside the avatar, which walks between levels.
+        manager.playerAvatar = Obj("PlayerAvatar", null);
+        Art("AvatarImage", manager.playerAvatar, Sprite.Create("Avatar", 0.6f, 0.6f)).AddComponent<PlayerAvatarAnimator>();
         manager.DailyGift = Obj("DailyGift", null, false);
         manager.DailyGift.AddComponent<DailyGiftCircle>().selectLevelManager = manager;
         Button("CollectGiftButton", manager.DailyGift);
