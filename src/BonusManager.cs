@@ -8,7 +8,7 @@ public enum BonusTypes { FIREAMMO, FIREBALL, SLOWDOWN }
 /// </summary>
 public class BonusManager : MonoBehaviour
 {
-    public float bonusTime = 10;
+    public float bonusTime;
     public float fireAmmoTime = 10;
     public float fireBallTime = 8;
     public float slowDownTime = 12;
@@ -34,8 +34,12 @@ public class BonusManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Each spell lasts its own time, also when it was chosen on the map.
+    /// </summary>
     public void ActivateBonus(BonusTypes bonus)
     {
+        bonusTime = bonus == BonusTypes.FIREAMMO ? fireAmmoTime : bonus == BonusTypes.FIREBALL ? fireBallTime : slowDownTime;
         activeBonus = bonus;
         remainingBonusTime = bonusTime;
         isBonusActive = true;

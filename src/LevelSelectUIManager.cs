@@ -109,13 +109,17 @@ public class LevelSelectUIManager : MonoBehaviour
         {
             SoundManager.Instance.PlaySound(SoundTypes.BUTTONCLICK);
 
+            ActivatePanel(LevelSelectorUIPanels.NONE);
             selectLevelSettings.ActivateSettingsPanel(SettingPanels.SigninSettingsPanel);
         }
     }
 
     public void RateUsButtonPressed()
     {
-        ActivatePanel(LevelSelectorUIPanels.RATEUS);
+        if (selectedPanel != LevelSelectorUIPanels.GIFTCIRCLE)
+        {
+            ActivatePanel(LevelSelectorUIPanels.RATEUS);
+        }
     }
 
     public void EndlessLevelButtonPressed()
