@@ -73,8 +73,6 @@ public class SelectLevelManager : MonoBehaviour {
 			ScrollCamera(0);
 			isAvatarAnimating = false;
 		}
-		// With no walk to run, scrolling is allowed at once.
-		isAvatarAnimating = false;
 	}
 
 	void Update () {
@@ -335,6 +333,8 @@ public class SelectLevelManager : MonoBehaviour {
 			ScrollCamera(0);
 			isAvatarAnimating = false;
 		}
+		// With no walk to run, scrolling is allowed at once.
+		isAvatarAnimating = false;
 	}
 
 	void GetLastlyEnteredLevel(){

@@ -87,8 +87,11 @@ public class LevelTests : GameTest
         Assert.True(Active("GiftGainedPanel"));
         Run("click InGameUIManager ShowRewardedAd");
         Assert.Equal(2, Pref(CURRENTGEM));
-        Run("click GameWonPanel DisplayAdsIfProperAndJumpToProperScene", "wait 3"); // continue
+        Run("click GameWonPanel DisplayAdsIfProperAndJumpToProperScene", "wait 0.5"); // continue
         Assert.Equal(("SelectLevelScene", 2), (Scene, Advertisement.shownCount)); // the video and the interstitial
+        Assert.True(Get<SelectLevelManager>("SelectLevelManager").isAvatarAnimating); // no scrolling while it walks
+        Run("wait 2.5");
+        Assert.False(Get<SelectLevelManager>("SelectLevelManager").isAvatarAnimating);
         Assert.True(Get<SingleLevelManager>("Level2").levelImage.gameObject.activeSelf);
         Assert.Equal(Position("Level2").x, Position("PlayerAvatar").x, 0.01);
     }
