@@ -23,8 +23,6 @@ namespace DG.Tweening
     {
         private static readonly List<Tween> tweens = new List<Tween>();
 
-        public static int TotalPlayingTweens() => tweens.Count;
-
         internal static Tweener Start(Transform target, float duration, Action<float> apply)
         {
             Tweener tween = new Tweener { target = target, duration = duration, apply = apply };

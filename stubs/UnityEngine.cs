@@ -305,8 +305,6 @@ namespace UnityEngine
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
         public static float Sin(float f) => (float)Math.Sin(f);
-        public static float Abs(float f) => Math.Abs(f);
-        public static int Abs(int i) => Math.Abs(i);
     }
 
     public static class Random
@@ -315,7 +313,6 @@ namespace UnityEngine
 
         public static void InitState(int seed) => rng = new System.Random(seed);
         public static int Range(int min, int maxExclusive) => maxExclusive <= min ? min : rng.Next(min, maxExclusive);
-        public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
     }
 
     // A simulated clock: it moves only by the frames the host runs.
@@ -394,7 +391,7 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => button == 0 && held;
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
-        public static float GetAxis(string axisName) => axisName == "Mouse X" ? moved.x * 0.1f : axisName == "Mouse Y" ? moved.y * 0.1f : 0;
+        public static float GetAxis(string axisName) => axisName == "Mouse Y" ? moved.y * 0.1f : 0;
         public static Touch[] touches => touchList;
         public static int touchCount => touchList.Length;
         public static Touch GetTouch(int index) => touchList[index];
@@ -449,10 +446,8 @@ namespace UnityEngine
 
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => store.TryGetValue(key, out int v) ? v : defaultValue;
-        public static bool HasKey(string key) => store.ContainsKey(key);
         public static void SetInt(string key, int value) => Change(() => store[key] = value);
         public static void DeleteKey(string key) => Change(() => store.Remove(key));
-        public static void DeleteAll() => Change(store.Clear);
 
         public static void Save()
         {
@@ -634,17 +629,14 @@ namespace UnityEngine
         public void Play(string stateName) => currentState = stateName;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
-            new AnimatorStateInfo(currentState, currentState != null && stateLengths.TryGetValue(currentState, out float l) ? l : 1);
+            new AnimatorStateInfo(currentState != null && stateLengths.TryGetValue(currentState, out float l) ? l : 1);
     }
 
     public struct AnimatorStateInfo
     {
-        private readonly string state;
-
-        internal AnimatorStateInfo(string state, float length) => (this.state, this.length) = (state, length);
+        internal AnimatorStateInfo(float length) => this.length = length;
 
         public float length { get; }
-        public bool IsName(string name) => name == state;
     }
 
     public class ParticleSystem : Component
