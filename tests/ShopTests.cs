@@ -81,4 +81,14 @@ public class ShopTests : GameTest
         Run("click PurchaseGemPanel PurchaseGemElementsButton Pack2Button"); // paid once only
         Assert.Equal(300, Pref(CURRENTGEM));
     }
+
+    [Fact]
+    public void LevelGemShop_BackReturnsToTheShopThatOpenedIt()
+    {
+        EnterLevel(1);
+        Run("click SpellSelectionPanel SpellSelected FireAmmo", "click MarketPanel BuyPackageButtonPressed Pack1Button"); // gems short
+        Assert.True(Active("PurchaseGemPanel") && !Active("MarketPanel"));
+        Run("click InGameUIManager ClosePurchaseGemPanel");
+        Assert.True(Active("MarketPanel") && !Active("PurchaseGemPanel"));
+    }
 }
