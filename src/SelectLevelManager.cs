@@ -287,10 +287,10 @@ public class SelectLevelManager : MonoBehaviour {
 	}
 	
 	IEnumerator GetNeededLevelParamsAndAnimateAvatar(){
-		// Moves on only when the stars held are more than the next level's RequiredStars. The
-		// levels array is indexed by lastlyEnteredLevel + 1 and so must hold that index.
+		// Moves on only when the stars held are at least the next level's RequiredStars, as its tile
+		// opens. The levels array is indexed by lastlyEnteredLevel + 1 and so must hold that index.
 		if(lastlyEnteredLevel < GameConstants.Instance.totalLevelCount && 
-			LevelParameters.Instance.levels[lastlyEnteredLevel+1].RequiredStars < GameConstants.Instance.CurrentStars){
+			LevelParameters.Instance.levels[lastlyEnteredLevel+1].RequiredStars <= GameConstants.Instance.CurrentStars){
 			currentLevelGO = GameObject.Find("Level" + lastlyEnteredLevel);
 			
 			// Cannot be true inside this branch, since the outer check needs lastlyEnteredLevel to

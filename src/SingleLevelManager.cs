@@ -128,7 +128,13 @@ public class SingleLevelManager : MonoBehaviour
 							levelSelectUIManager.ActivatePanel (LevelSelectorUIPanels.CONFIRMLEVELENTRANCE);
 						}
 					}
-				} else {
+				} else if (requiredStars > 0) {
+					// Locked by missing stars: the map says which level and how many stars it still
+					// needs. A level locked only by an unplayed previous level does nothing.
+					levelSelectUIManager.notEnoughStarsLevel = thisLevel;
+					levelSelectUIManager.requiredStarsToEnterLevel = requiredStars;
+					SoundManager.Instance.PlaySound (SoundTypes.BUTTONCLICK);
+					levelSelectUIManager.ActivatePanel (LevelSelectorUIPanels.NOTENOUGHSTARS);
 				}
 			}
 		}

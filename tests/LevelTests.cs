@@ -94,6 +94,17 @@ public class LevelTests : GameTest
         Assert.False(Get<SelectLevelManager>("SelectLevelManager").isAvatarAnimating);
         Assert.True(Get<SingleLevelManager>("Level2").levelImage.gameObject.activeSelf);
         Assert.Equal(Position("Level2").x, Position("PlayerAvatar").x, 0.01);
+        for (int level = 2; level <= 19; level++)
+        {
+            Stars(level, level <= 8 ? 2 : 1);
+        }
+        Stars(20, 3); // exactly the 30 stars that level 21 requires
+        Pref(LASTLYENTEREDLEVEL, 20);
+        GameManager.Instance.isCurrentLevelFinished = true;
+        Load("SelectLevelScene");
+        Run("wait 2.5");
+        Assert.True(Get<SingleLevelManager>("Level21").levelImage.gameObject.activeSelf);
+        Assert.Equal(Position("Level21") + new Vector3(0, 0.75f, -1), Position("PlayerAvatar"));
     }
 
     [Fact]

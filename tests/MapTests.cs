@@ -65,9 +65,10 @@ public class MapTests : GameTest
     }
 
     [Fact]
-    public void TapLevel_ConfirmsOrAsksForLivesExceptFreeLockedOrBehindPanel()
+    public void TapLevel_ConfirmsOrAsksForLivesOrStarsExceptFreeLockedOrBehindPanel()
     {
         Stars(1, 3);
+        Stars(20, 1);
         PlainMap();
         Run("tap Level2");
         Assert.True(Active("ConfirmLevelEntrancePanel") && Active("LeaderBoardPanel"));
@@ -81,6 +82,11 @@ public class MapTests : GameTest
         Assert.True(Active("PurchaseLifePanel"));
         Run("click LevelSelectUIPanel ConfirmWarning", "tap Level1"); // three stars: free to play
         Assert.True(Active("ConfirmLevelEntrancePanel") && GameManager.Instance.isFreeToPlayLevel);
+        Run("click LevelSelectUIPanel ConfirmWarning", "tap Level21"); // 4 of the 30 stars it needs
+        Assert.True(Active("NotEnoughStarsPanel"));
+        Assert.Equal(("Level 21", "Required Stars To Open Gate: 26"), (Text("NotEnoughStarsLevelText"), Text("NotEnoughStarsInfoText")));
+        Run("click LevelSelectUIPanel ConfirmWarning");
+        Assert.False(Active("NotEnoughStarsPanel"));
     }
 
     [Fact]
