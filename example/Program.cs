@@ -8,7 +8,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The start: does the engine's part and no more. It registers the scenes, loads the first one
-/// (default SelectLevelScene) and runs the commands read from standard input, one frame after each.
+/// (SelectLevelScene, the default, or MainMenu; levels and bonus stages are entered from the map)
+/// and runs the commands read from standard input, one frame after each.
 /// Usage: dotnet run --project example [-- SCENE [PLAYERPREFS_FILE]]
 /// </summary>
 public static class Program

@@ -16,7 +16,7 @@ public static class Scenes
     {
         SceneManager.Register("SelectLevelScene", SelectLevelScene);
         SceneManager.Register("MainMenu", MainMenu);
-        SceneManager.Register(name => IsLevelScene(name) ? LevelScene : (Action)null);
+        SceneManager.Register(name => IsLevelScene(name) ? () => LevelScene(name.StartsWith("Level")) : (Action)null);
     }
 
     // Level1..Level120, and the bonus stages that the bonus-stage buttons name.
@@ -151,7 +151,8 @@ public static class Scenes
         parkour.level4Lock = Obj("Level4Lock", parkour.panelParent);
     }
 
-    private static void LevelScene()
+    // A bonus stage has no star times, so no score bar.
+    private static void LevelScene(bool withScoreBar)
     {
         GameObject cam = MainCamera();
         cam.AddComponent<ZoomCameraToArmadillo>();
@@ -211,14 +212,17 @@ public static class Scenes
         pause.soundSliderImage = Rect("SoundKnob", pause.gameObject, 80, 60);
         pause.soundSlider.transform.localPosition = new Vector3(0, -100, 0);
 
-        ScoreBarPanel scoreBar = Add<ScoreBarPanel>("ScoreBarPanel", canvas);
-        scoreBar.bonusBar = Rect("BonusBar", scoreBar.gameObject, 40, 400).GetComponent<RectTransform>();
-        scoreBar.bonusBarImage = Add<Image>("BonusBarFill", scoreBar.gameObject);
-        scoreBar.bonusBarSparkle = Obj("BonusBarSparkle", scoreBar.gameObject);
-        scoreBar.star1Limit = Obj("Star1Limit", scoreBar.gameObject);
-        scoreBar.star1Limit.transform.localPosition = new Vector3(0, -200, 0);
-        scoreBar.star2Limit = Obj("Star2Limit", scoreBar.gameObject);
-        scoreBar.star3Limit = Obj("Star3Limit", scoreBar.gameObject);
+        if (withScoreBar)
+        {
+            ScoreBarPanel scoreBar = Add<ScoreBarPanel>("ScoreBarPanel", canvas);
+            scoreBar.bonusBar = Rect("BonusBar", scoreBar.gameObject, 40, 400).GetComponent<RectTransform>();
+            scoreBar.bonusBarImage = Add<Image>("BonusBarFill", scoreBar.gameObject);
+            scoreBar.bonusBarSparkle = Obj("BonusBarSparkle", scoreBar.gameObject);
+            scoreBar.star1Limit = Obj("Star1Limit", scoreBar.gameObject);
+            scoreBar.star1Limit.transform.localPosition = new Vector3(0, -200, 0);
+            scoreBar.star2Limit = Obj("Star2Limit", scoreBar.gameObject);
+            scoreBar.star3Limit = Obj("Star3Limit", scoreBar.gameObject);
+        }
 
         TutorialPanel tutorial = Add<TutorialPanel>("TutorialPanel", canvas);
         tutorial.tutorialImage = Add<Image>("TutorialImage", tutorial.gameObject);

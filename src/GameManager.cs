@@ -60,7 +60,7 @@ public class GameManager : Singleton<GameManager>
 
     /// <summary>
     /// Play starts: the clock runs, a chosen spell becomes active, and a life is used unless the level
-    /// is free to play or lives are unlimited.
+    /// is free to play, is a bonus stage or lives are unlimited.
     /// </summary>
     public void StartPlaying()
     {
@@ -70,7 +70,7 @@ public class GameManager : Singleton<GameManager>
             bonusManager.ActivateBonus(preSelectedBonus);
             isPreBonusSelected = false;
         }
-        if (!isFreeToPlayLevel && !GameConstants.Instance.isUnlimitedLivesPurchased && !GameConstants.Instance.CheckIfTemporaryUnlimitedLivesPuchased())
+        if (!isFreeToPlayLevel && !isEndlessLevel && !GameConstants.Instance.isUnlimitedLivesPurchased && !GameConstants.Instance.CheckIfTemporaryUnlimitedLivesPuchased())
         {
             GameConstants.Instance.CurrentLife--;
         }

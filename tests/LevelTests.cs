@@ -185,10 +185,11 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void Lives_NotUsedOnFreeLevelOrWithUnlimitedLives()
+    public void Lives_NotUsedOnFreeLevelBonusStageOrWithUnlimitedLives()
     {
         Stars(1, 3);
-        Pref(FIREAMMOINVENTORY, 3);
+        Stars(60, 1);
+        Pref(FIREAMMOINVENTORY, 4);
         Pref(CURRENTLIFE, 4);
         EnterLevel(1); // three stars: free to play
         Run("click SpellSelectionPanel SpellSelected FireAmmo");
@@ -198,6 +199,10 @@ public class LevelTests : GameTest
         Pref(UNLIMITEDLIVESENDTIME, 0);
         GameConstants.Instance.isUnlimitedLivesPurchased = true;
         EnterLevel(2);
+        Run("click SpellSelectionPanel SpellSelected FireAmmo");
+        GameConstants.Instance.isUnlimitedLivesPurchased = false;
+        PlainMap();
+        Run("click LevelSelectUIPanel EndlessLevelButtonPressed", "click ParkourSelectorPanel PlayButtonPressed BonusStage2");
         Run("click SpellSelectionPanel SpellSelected FireAmmo");
         Assert.Equal((0, 4), (Pref(FIREAMMOINVENTORY), Pref(CURRENTLIFE)));
     }

@@ -181,6 +181,7 @@ public class MapTests : GameTest
         Run("click ParkourSelectorPanel PlayButtonPressed BonusStage3");
         Assert.Equal("BonusStage3", Scene);
         Assert.True(GameManager.Instance.isEndlessLevel);
+        Assert.Null(Find("ScoreBarPanel")); // no star times to mark
     }
 
     [Fact]
