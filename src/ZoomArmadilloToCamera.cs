@@ -30,7 +30,7 @@ public class ZoomArmadilloToCamera : MonoBehaviour
 
             ZoomCamera();
 
-            if (animTimer > animTime)
+            if (animTimer >= 1)
             {
                 isZoomStarted = false;
 

@@ -34,7 +34,7 @@ public class ZoomCameraToArmadillo : MonoBehaviour
 
             ZoomCamera();
 
-            if (animTimer > animTime)
+            if (animTimer >= 1)
             {
                 // This is the only reset the zoom-out gets, since StartZoomOut does not clear
                 // animTimer.

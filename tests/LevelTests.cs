@@ -73,8 +73,13 @@ public class LevelTests : GameTest
     {
         Pref(FIREAMMOINVENTORY, 1);
         EnterLevel(1);
-        Run("click SpellSelectionPanel SpellSelected FireAmmo", "wait 35", "click GameManager GameWon", "wait 0.5");
+        Run("click SpellSelectionPanel SpellSelected FireAmmo", "wait 35", "click GameManager GameWon");
         Assert.Equal(2, Stars(1));
+        for (float scale = Find("Ball").transform.localScale.x; scale < 6; scale = Find("Ball").transform.localScale.x)
+        {
+            EngineHost.Frame();
+            Assert.InRange(Find("Ball").transform.localScale.x - scale, 0.1f, 0.2f); // no jump to the end
+        }
         Assert.Equal(new Vector3(0, 0, -5), Position("Ball")); // zoomed to the camera
         Run("wait 4");
         Assert.Equal(new[] { true, true, false }, new[] { "Star1", "Star2", "Star3" }.Select(Active));
@@ -113,8 +118,12 @@ public class LevelTests : GameTest
         Load("Level1");
         Run("click MainCamera StartZoom");
         Assert.InRange(Time.timeScale, 0.01f, 0.99f);
-        Run("wait 0.3");
-        Assert.Equal((0f, 2f), (Time.timeScale, Camera.main.orthographicSize));
+        for (float size = Camera.main.orthographicSize; size > 2; size = Camera.main.orthographicSize)
+        {
+            EngineHost.Frame();
+            Assert.InRange(size - Camera.main.orthographicSize, 0.05f, 0.11f); // no jump to the end
+        }
+        Assert.Equal(0f, Time.timeScale);
         Assert.Equal(new Vector3(0.5f, -3, -10), Camera.main.transform.position);
         Assert.True(Active("ArmGameWonAnim"));
         Run("wait 1.7");
