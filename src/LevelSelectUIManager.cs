@@ -158,7 +158,7 @@ public class LevelSelectUIManager : MonoBehaviour
 
     /// <summary>
     /// The locator button is shown when the camera's centre is more than one orthographic size
-    /// (half the view height) above or below the avatar.
+    /// (half the view height) above or below the avatar, turned half round when below it.
     /// </summary>
     private void CheckCameraAndAvatarPosition()
     {
@@ -170,7 +170,7 @@ public class LevelSelectUIManager : MonoBehaviour
 
         else if (Camera.main.transform.position.y < selectLevelManager.playerAvatar.transform.position.y - (Camera.main.orthographicSize))
         {
-            avatarLocaterButton.transform.eulerAngles = new Vector3(0, 0, 0);
+            avatarLocaterButton.transform.eulerAngles = new Vector3(0, 0, 180);
             avatarLocaterButton.SetActive(true);
         }
         else
@@ -232,12 +232,12 @@ public class LevelSelectUIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs every frame. The life timer runs until lives count as full; once isLivesFull is set,
-    /// nothing here clears it. The life and gem texts refresh every frame.
+    /// Runs every frame. The life timer runs until lives count as full, and again once lives are
+    /// below the maximum with no unlimited lives left. The life and gem texts refresh every frame.
     /// </summary>
     public void SetUIElements()
     {
-        if (!isLivesFull)
+        if (!isLivesFull || GameConstants.Instance.CurrentLife < GameConstants.Instance.MaxLife)
         {
             // Lives count as full when at or above the maximum, or when permanent or temporary
             // unlimited lives are owned. In that case the buy button is hidden and the timer text
@@ -251,6 +251,7 @@ public class LevelSelectUIManager : MonoBehaviour
             else
             {
                 purchaseLifeButton.SetActive(true);
+                isLivesFull = false;
                 UpdateTime();
             }
         }

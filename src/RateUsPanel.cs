@@ -22,10 +22,11 @@ public class RateUsPanel : MonoBehaviour
 
     private void OnEnable()
     {
-        // Frames are loaded on every enable; an empty folder gives zero frames and the animation
-        // loop never runs.
+        // Frames are loaded, and played from the first, on every enable; an empty folder gives zero
+        // frames and the animation loop never runs.
         animSprites = Resources.LoadAll<Sprite>("Animations/LivesEnd/");
         spriteCount = animSprites.Length;
+        currentSprite = 0;
         StartCoroutine(PlayAnim());
         StartCoroutine(RateUsButtonAnim());
     }

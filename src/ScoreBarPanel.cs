@@ -37,7 +37,8 @@ public class ScoreBarPanel : MonoBehaviour
 		{
 			// Bonus levels drain linearly over the bonus time. Example: 60 s total, 15 s elapsed
 			// gives 0.75.
-			bonusBarImage.fillAmount = ((bonusLevelTime - GameManager.Instance.currentLevelEndTime * 1f) / bonusLevelTime);
+			// The bar stays full until the delayed setup has read the bonus time.
+			bonusBarImage.fillAmount = bonusLevelTime > 0 ? ((bonusLevelTime - GameManager.Instance.currentLevelEndTime * 1f) / bonusLevelTime) : 1;
 		}
 		else
 		{
