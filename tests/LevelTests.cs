@@ -123,7 +123,7 @@ public class LevelTests : GameTest
             EngineHost.Frame();
             Assert.InRange(size - Camera.main.orthographicSize, 0.05f, 0.11f); // no jump to the end
         }
-        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal((0f, 2f), (Time.timeScale, Camera.main.orthographicSize));
         Assert.Equal(new Vector3(0.5f, -3, -10), Camera.main.transform.position);
         Assert.True(Active("ArmGameWonAnim"));
         Run("wait 1.7");
