@@ -7,7 +7,7 @@ using Xunit;
 using static GameConstantPlayerPrefs;
 
 /// <summary>
-/// A level (jobs 15-21): its start, score bar, pause panel, the level won, the camera zoom, the
+/// A level: its start, score bar, pause panel, the level won, the camera zoom, the
 /// armadillo and the tutorial; and the rules of stars, lives and spells in play.
 /// </summary>
 public class LevelTests : GameTest

@@ -6,7 +6,7 @@ using Xunit;
 using static GameConstantPlayerPrefs;
 
 /// <summary>
-/// The level map (jobs 1-8, 13, 14, 23) and the main menu (job 22).
+/// The level map and the main menu.
 /// </summary>
 public class MapTests : GameTest
 {

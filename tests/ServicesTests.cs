@@ -4,7 +4,7 @@ using Xunit;
 using static GameConstantPlayerPrefs;
 
 /// <summary>
-/// The outside services: the social sign-in, score and lives (job 9), and the rewarded video.
+/// The outside services: the social sign-in, score and lives, and the rewarded video.
 /// </summary>
 public class ServicesTests : GameTest
 {

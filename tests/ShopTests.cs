@@ -4,7 +4,7 @@ using Xunit;
 using static GameConstantPlayerPrefs;
 
 /// <summary>
-/// The spell, life and gem shops (jobs 10-12) and the store's payment.
+/// The spell, life and gem shops and the store's payment.
 /// </summary>
 public class ShopTests : GameTest
 {
