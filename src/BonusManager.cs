@@ -29,7 +29,7 @@ public class BonusManager : MonoBehaviour
             remainingBonusTime -= Time.deltaTime;
             if (remainingBonusTime <= 0)
             {
-                DeactivateBonusEffectsOnPLayerLose();
+                DeactivateBonusEffectsOnPlayerLose();
             }
         }
     }
@@ -52,7 +52,7 @@ public class BonusManager : MonoBehaviour
     /// <summary>
     /// Ends the active spell at once.
     /// </summary>
-    public void DeactivateBonusEffectsOnPLayerLose()
+    public void DeactivateBonusEffectsOnPlayerLose()
     {
         if (isBonusActive && activeBonus == BonusTypes.SLOWDOWN)
         {

@@ -25,7 +25,7 @@ public class GameConstants : Singleton<GameConstants>
     public int lifeIncreaseInterval = 600;
     public int temporaryUnlimitedLivesDuration = 3600;
     public bool isUnlimitedLivesPurchased;
-    public int remaininTimeToIncreaseLife;
+    public int remainingTimeToIncreaseLife;
 
     // Seconds since 1970: the wall clock when the game started, then the engine's clock.
     private long clockOffset;
@@ -160,7 +160,7 @@ public class GameConstants : Singleton<GameConstants>
         {
             SetPref(GameConstantPlayerPrefs.NEXTLIFETIME, nextLifeTime);
         }
-        remaininTimeToIncreaseLife = nextLifeTime == 0 ? 0 : nextLifeTime - Now();
+        remainingTimeToIncreaseLife = nextLifeTime == 0 ? 0 : nextLifeTime - Now();
     }
 
     private int Now()

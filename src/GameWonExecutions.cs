@@ -133,7 +133,7 @@ public class GameWonExecutions : MonoBehaviour
 	/// state. Timing for 3 stars: 0.75 s of intro, 1.25 s of stars, then 1 s before the
 	/// leaderboard.
 	/// </summary>
-	IEnumerator SetStars(int startcount)
+	IEnumerator SetStars(int starCount)
 	{
 		star1.SetActive(false);
 		star2.SetActive(false);
@@ -151,7 +151,7 @@ public class GameWonExecutions : MonoBehaviour
 		levelCompleteTimeLabel.transform.DOPunchScale(new Vector3(.15f, .15f, .15f), 1, 7);
 		yield return new WaitForSeconds(.25f);
 
-		switch (startcount)
+		switch (starCount)
 		{
 			case 0:
 				break;
@@ -347,7 +347,7 @@ public class GameWonExecutions : MonoBehaviour
 	{
 		CustomAdsManager.Instance.ShowInterstitial();
 		GameManager.Instance.isCountingTime = false;
-		GameManager.Instance.bonusManager.DeactivateBonusEffectsOnPLayerLose();
+		GameManager.Instance.bonusManager.DeactivateBonusEffectsOnPlayerLose();
 		// Time scale is reset to 1 before loading so the next scene doesn't start paused or
 		// slowed.
 		Time.timeScale = 1f;

@@ -621,18 +621,18 @@ public class LevelSelectUIManager : MonoBehaviour
     /// </summary>
     private void UpdateTime()
     {
-        var minute = (GameConstants.Instance.remaininTimeToIncreaseLife / 60).ToString();
+        var minute = (GameConstants.Instance.remainingTimeToIncreaseLife / 60).ToString();
 
         string second;
 
-        if (GameConstants.Instance.remaininTimeToIncreaseLife % 60 < 10)
+        if (GameConstants.Instance.remainingTimeToIncreaseLife % 60 < 10)
         {
-            second = "0" + (GameConstants.Instance.remaininTimeToIncreaseLife % 60).ToString();
+            second = "0" + (GameConstants.Instance.remainingTimeToIncreaseLife % 60).ToString();
         }
 
         else
         {
-            second = (GameConstants.Instance.remaininTimeToIncreaseLife % 60).ToString();
+            second = (GameConstants.Instance.remainingTimeToIncreaseLife % 60).ToString();
         }
 
         currentLifeInfoText.text = minute.ToString() + ":" + second.ToString();

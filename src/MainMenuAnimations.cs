@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class MainMenuAnimations : MonoBehaviour {
 	public SpriteRenderer mainBgImage;
-	float maingBgWidth;
+	float mainBgWidth;
 
 	public GameObject topClouds;
 	public SpriteRenderer topCloudImage;
@@ -37,12 +37,12 @@ public class MainMenuAnimations : MonoBehaviour {
 	
 	void Start () {
 		//Calculate Animation Width
-		maingBgWidth = mainBgImage.sprite.bounds.size.x;
+		mainBgWidth = mainBgImage.sprite.bounds.size.x;
 		// Travel distance per leg is the cloud sprite width minus the background width, e.g. 14 -
 		// 10 = 4 units of overhang.
-		topCloudWidthOffset = topCloudImage.sprite.bounds.size.x - maingBgWidth;
-		middleCloudWidthOffset = middleCloudImage.sprite.bounds.size.x - maingBgWidth;
-		bottomCloudWidthOffset = bottomCloudImage.sprite.bounds.size.x - maingBgWidth;
+		topCloudWidthOffset = topCloudImage.sprite.bounds.size.x - mainBgWidth;
+		middleCloudWidthOffset = middleCloudImage.sprite.bounds.size.x - mainBgWidth;
+		bottomCloudWidthOffset = bottomCloudImage.sprite.bounds.size.x - mainBgWidth;
 
 		// The first leg covers only half the overhang, so a layer starting centred ends flush with
 		// one edge; every later leg crosses the full overhang to the other edge.

@@ -29,7 +29,7 @@ public class ParkourSelector : MonoBehaviour {
 
 	void Start () {
 		// These milestone numbers must match the PlayerPrefs keys checked in
-		// CheckParkourLevelsUnlockedUnlocked.
+		// CheckParkourLevelsUnlocked.
 		level2RequiredText.text = LanguageLocalization.Instance.ConvertText("Level") +" 60";
 		level3RequiredText.text = LanguageLocalization.Instance.ConvertText("Level") +" 90";
 		level4RequiredText.text = LanguageLocalization.Instance.ConvertText("Level") +" 120";
@@ -40,7 +40,7 @@ public class ParkourSelector : MonoBehaviour {
 		// nothing.
 		panelParent.transform.localScale = Vector3.zero;
 
-		CheckParkourLevelsUnlockedUnlocked();
+		CheckParkourLevelsUnlocked();
 
 		panelParent.transform.DOScale(1f, 0.2f);
 	}
@@ -68,7 +68,7 @@ public class ParkourSelector : MonoBehaviour {
 		SceneManager.LoadScene(button.gameObject.name);
 	}
 
-	void CheckParkourLevelsUnlockedUnlocked(){
+	void CheckParkourLevelsUnlocked(){
 		// Checked from the highest milestone down and returning on the first hit, so a later
 		// milestone also unlocks every earlier stage. A missing key reads as 0, which leaves
 		// everything locked.

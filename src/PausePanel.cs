@@ -67,7 +67,7 @@ public class PausePanel : MonoBehaviour
 		}
 		else
 		{
-			DecreaseTime();
+			UpdateTime();
 		}
 		pausePanelCurrentLifeText.text = GameConstants.Instance.CurrentLife.ToString();
 	}
@@ -75,16 +75,16 @@ public class PausePanel : MonoBehaviour
 	/// <summary>
 	/// Formats the remaining seconds as m:ss with integer division. Example: 125 gives "2:05".
 	/// </summary>
-	private void DecreaseTime()
+	private void UpdateTime()
 	{
-		minutes = (GameConstants.Instance.remaininTimeToIncreaseLife / 60).ToString();
-		if ((GameConstants.Instance.remaininTimeToIncreaseLife % 60) < 10)
+		minutes = (GameConstants.Instance.remainingTimeToIncreaseLife / 60).ToString();
+		if ((GameConstants.Instance.remainingTimeToIncreaseLife % 60) < 10)
 		{
-			seconds = "0" + (GameConstants.Instance.remaininTimeToIncreaseLife % 60).ToString();
+			seconds = "0" + (GameConstants.Instance.remainingTimeToIncreaseLife % 60).ToString();
 		}
 		else
 		{
-			seconds = (GameConstants.Instance.remaininTimeToIncreaseLife % 60).ToString();
+			seconds = (GameConstants.Instance.remainingTimeToIncreaseLife % 60).ToString();
 		}
 		pausePanelCurrentLifeInfoText.text = minutes + ":" + seconds;
 	}

@@ -204,14 +204,14 @@ public class SingleLevelManager : MonoBehaviour
 		}
 	}
 
-	private void SetStars(int startcount)
+	private void SetStars(int starCount)
 	{
 		// Clears all stars first so a lower count hides ones shown before. Counts outside 0 to 3
 		// show none.
 		star1.SetActive (false);
 		star2.SetActive (false);
 		star3.SetActive (false);
-		switch (startcount) {
+		switch (starCount) {
 		case 0:
 			break;
 		case 1:

@@ -28,7 +28,7 @@ public class ZoomArmadilloToCamera : MonoBehaviour
             // Scaled time, so the zoom stops advancing while Time.timeScale is 0.
             animTimer += Time.deltaTime / animTime;
 
-            ZoomCamera();
+            ZoomArmadillo();
 
             if (animTimer >= 1)
             {
@@ -53,7 +53,7 @@ public class ZoomArmadilloToCamera : MonoBehaviour
         startBallScale = gameObject.transform.localScale;
     }
 
-    public void ZoomCamera()
+    public void ZoomArmadillo()
     {
         gameObject.transform.position = Vector3.Lerp(startingPos, new Vector3(0, 0, startingPos.z - 5), animTimer);
         gameObject.transform.localScale = Vector3.Lerp(startBallScale, startBallScale * 6, animTimer);

@@ -17,7 +17,7 @@ public class PlayerDataTests : GameTest
             Pref(CURRENTLIFE, life);
             Pref(NEXTLIFETIME, Now - ago);
             Assert.Equal(expected, GameConstants.Instance.CurrentLife);
-            Assert.InRange(GameConstants.Instance.remaininTimeToIncreaseLife, remaining - 1, remaining);
+            Assert.InRange(GameConstants.Instance.remainingTimeToIncreaseLife, remaining - 1, remaining);
             Assert.Equal(remaining == 0, Pref(NEXTLIFETIME) == 0);
         }
     }
