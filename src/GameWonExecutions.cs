@@ -214,7 +214,7 @@ public class GameWonExecutions : MonoBehaviour
 	/// </summary>
 	public IEnumerator AnimateArmadilloAnimToLeaderBoard()
 	{
-		leaderBoard.transform.GetChild(0).transform.localScale = new Vector3(1, 0, 1);
+		leaderBoard.transform.GetChild(0).localScale = new Vector3(1, 0, 1);
 		GameManager.Instance.inGameAnims.armGameWonAnim.transform.DOScale(.5f, .1f);
 		GameManager.Instance.inGameAnims.armGameWonAnim.transform.DOMove(new Vector3(0, .8f, -4f), .1f);
 		yield return new WaitForSeconds(.1f);

@@ -635,7 +635,7 @@ public class LevelSelectUIManager : MonoBehaviour
             second = (GameConstants.Instance.remainingTimeToIncreaseLife % 60).ToString();
         }
 
-        currentLifeInfoText.text = minute.ToString() + ":" + second.ToString();
+        currentLifeInfoText.text = minute + ":" + second;
     }
 
     /// <summary>

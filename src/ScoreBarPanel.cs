@@ -47,7 +47,7 @@ public class ScoreBarPanel : MonoBehaviour
 			bonusBarImage.fillAmount = (1 - GameManager.Instance.currentLevelEndTime * decreaseRate);
 			bonusBarSparkle.transform.localPosition = star1Limit.transform.localPosition +
 														new Vector3(0, bonusBarLenght, 0) -
-														new Vector3(0, (GameManager.Instance.currentLevelEndTime * bonusBarLenght / (GameManager.Instance.currentLevelLowTime * 1f)), 0);
+														new Vector3(0, (GameManager.Instance.currentLevelEndTime * bonusBarLenght / GameManager.Instance.currentLevelLowTime), 0);
 		}
 	}
 
@@ -68,8 +68,8 @@ public class ScoreBarPanel : MonoBehaviour
 			bonusBarLenght = bonusBar.rect.height;
 			// Markers sit where the sparkle will be at each threshold. Example: bar 400 high, low
 			// 120, hard 30 puts star 3 at 300 above star 1.
-			star3Limit.transform.localPosition = star1Limit.transform.localPosition + new Vector3(0, bonusBarLenght, 0) - new Vector3(0, (GameManager.Instance.currentLevelHardTime * bonusBarLenght / (GameManager.Instance.currentLevelLowTime * 1f)), 0);
-			star2Limit.transform.localPosition = star1Limit.transform.localPosition + new Vector3(0, bonusBarLenght, 0) - new Vector3(0, (GameManager.Instance.currentLevelMediumTime * bonusBarLenght / (GameManager.Instance.currentLevelLowTime * 1f)), 0);
+			star3Limit.transform.localPosition = star1Limit.transform.localPosition + new Vector3(0, bonusBarLenght, 0) - new Vector3(0, (GameManager.Instance.currentLevelHardTime * bonusBarLenght / GameManager.Instance.currentLevelLowTime), 0);
+			star2Limit.transform.localPosition = star1Limit.transform.localPosition + new Vector3(0, bonusBarLenght, 0) - new Vector3(0, (GameManager.Instance.currentLevelMediumTime * bonusBarLenght / GameManager.Instance.currentLevelLowTime), 0);
 		}
 	}
 

@@ -253,15 +253,15 @@ public class SingleLevelManager : MonoBehaviour
 		if (CheckIfLevelUnlocked (thisLevel)) {
 			if (LevelParameters.Instance.levels [thisLevel].IsBossLevel) {
 				levelImage.sprite = bossLevelImage;
-				levelText.text = (thisLevel).ToString ();
+				levelText.text = thisLevel.ToString ();
 				CalculateStars ();
 			} else if (LevelParameters.Instance.levels [thisLevel].IsBonusLevel) {
 				levelImage.sprite = bonusLevelImage;
-				levelText.text = (thisLevel).ToString ();
+				levelText.text = thisLevel.ToString ();
 				CalculateStars ();
 			} else {
 				levelImage.sprite = normalLevelImage;
-				levelText.text = (thisLevel).ToString ();
+				levelText.text = thisLevel.ToString ();
 				CalculateStars ();
 			}
 		} else {
@@ -287,7 +287,7 @@ public class SingleLevelManager : MonoBehaviour
 
 	public void GetUserScoreAndUpdateIfRequired()
 	{
-		FB.API ("me?fields=scores", HttpMethod.GET, new FacebookDelegate<IGraphResult> (UserInfosCallback), null);
+		FB.API ("me?fields=scores", HttpMethod.GET, UserInfosCallback);
 	}
 
 	void UserInfosCallback(IGraphResult response)

@@ -112,7 +112,7 @@ public class ZoomCameraToArmadillo : MonoBehaviour
         // Gives the just-activated animator a frame to enter its state before its clip length is
         // read.
         yield return new WaitForEndOfFrame();
-        yield return StartCoroutine(WaitForRealSeconds(GameManager.Instance.inGameAnims.armGameWonAnim.transform.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length));
+        yield return StartCoroutine(WaitForRealSeconds(GameManager.Instance.inGameAnims.armGameWonAnim.GetCurrentAnimatorStateInfo(0).length));
         yield return StartCoroutine(WaitForRealSeconds(0.5f));
         ReverseAnimation();
         StartZoomOut();
@@ -134,6 +134,6 @@ public class ZoomCameraToArmadillo : MonoBehaviour
     void ReverseAnimation()
     {
         // Plays the "ArmReverse" state by name, so that state must exist in the animator.
-        GameManager.Instance.inGameAnims.armGameWonAnim.transform.GetComponent<Animator>().Play("ArmReverse");
+        GameManager.Instance.inGameAnims.armGameWonAnim.Play("ArmReverse");
     }
 }
